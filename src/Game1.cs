@@ -51,7 +51,8 @@ namespace WindowsGame1
         }
 
         /// <summary>
-        /// Fixed capacity of 100 segments; only the first countsnake are drawn or moved.
+        /// Room for 100 segments at the start, grown as the snake eats; only the first countsnake
+        /// are drawn or moved.
         /// </summary>
         snake[] _snake = new snake[100];
         fruits _fruit = new fruits();
@@ -145,6 +146,11 @@ namespace WindowsGame1
             {
                 score += 10;               
                 countsnake++;         
+                if (countsnake > _snake.Length)
+                {
+                    Array.Resize(ref _snake, countsnake);
+                    _snake[countsnake-1] = new snake();
+                }
                 // The new tail starts on top of the old tail and separates on the next movement
                 // step.
                 _snake[countsnake-1].x = _snake[countsnake-2].x;
@@ -165,9 +171,9 @@ namespace WindowsGame1
                 audio.PlaySound("haha");
             }
 
-            // The movement step runs only on updates where the millisecond part of the total game
-            // time is a multiple of 100, for example at 1.300 s but not at 1.316 s.
-            if (gameTime.TotalGameTime.Milliseconds % 100 == 0)
+            // The movement step runs only on the update that reaches or passes a multiple of 100 ms
+            // of total game time, for example at 1.300 s but not at 1.350 s.
+            if (gameTime.TotalGameTime.TotalMilliseconds % 100 < gameTime.ElapsedGameTime.TotalMilliseconds)
             {
                 fail = 0;
                 tempX = 0;
@@ -190,9 +196,9 @@ namespace WindowsGame1
                     if ((_snake[0].x + tempX == _snake[i].x) && (_snake[0].y + tempY == _snake[i].y))  fail++;
                 }
 
-                // The next head cell must be non-negative and not equal to the viewport size. With
+                // The next head cell must be non-negative and less than the viewport size. With
                 // a 1024 by 960 viewport, moving right from x = 960 gives 1024 and is blocked.
-                if (!(_snake[0].x + tempX >= 0 && _snake[0].x + tempX != width && _snake[0].y + tempY >= 0 && _snake[0].y + tempY != height)) fail++;
+                if (!(_snake[0].x + tempX >= 0 && _snake[0].x + tempX < width && _snake[0].y + tempY >= 0 && _snake[0].y + tempY < height)) fail++;
 
                 // On a blocked move nothing moves and the collision cue plays. The check repeats
                 // every step until the direction changes.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -90,10 +91,13 @@ namespace WindowsGame1.Tests
         [Fact]
         public void StepOnWholeTenthsMovesEachSegmentIntoItsPredecessorsPlace()
         {
-            game.Step(1.316);
+            game.Step(1.35);
             Assert.Equal(new[] { 320, 320, 256, 320, 192, 320 }, Segments());
             game.Step(1.3);
             Assert.Equal(new[] { 384, 320, 320, 320, 256, 320 }, Segments());
+            // After 30000 fixed steps of 166667 ticks the frame falls 1 ms past the tenth.
+            game.Step(500.001);
+            Assert.Equal(new[] { 448, 320, 384, 320, 320, 320 }, Segments());
         }
 
         [Fact]
@@ -113,21 +117,29 @@ namespace WindowsGame1.Tests
         {
             Fruit.x = 320;
             Fruit.y = 320;
-            game.Step(1.316);
+            game.Step(1.35);
             Assert.Equal(10, Get("score"));
             Assert.Equal(new[] { 320, 320, 256, 320, 192, 320, 192, 320 }, Segments());
             AssertAppleOnGridInView();
             for (int i = 0; i < 4; i++)
                 Assert.False(Fruit.x == Snake[i].x && Fruit.y == Snake[i].y);
             Assert.Equal(new[] { "haha" }, Cues());
+            // A snake that fills the starting array of 100 still grows.
+            Set("countsnake", 100);
+            Fruit.x = 320;
+            Fruit.y = 320;
+            game.Step(1.35);
+            Assert.Equal(101, Get("countsnake"));
         }
 
         [Theory]
-        [InlineData(960, 320, 0)] // right into the right edge
-        [InlineData(320, 0, 3)] // up into the top edge
-        [InlineData(320, 320, 1)] // straight back onto segment 1
-        public void BlockedMoveKeepsTheSnakeAndPlaysTheCollisionCue(int x, int y, int direction)
+        [InlineData(960, 320, 0, 1024)] // right into the right edge
+        [InlineData(960, 320, 0, 1000)] // right into the edge of a window resized off the grid
+        [InlineData(320, 0, 3, 1024)] // up into the top edge
+        [InlineData(320, 320, 1, 1024)] // straight back onto segment 1
+        public void BlockedMoveKeepsTheSnakeAndPlaysTheCollisionCue(int x, int y, int direction, int width)
         {
+            game.GraphicsDevice.Viewport = new Viewport(0, 0, width, 960);
             for (int i = 0; i < 3; i++)
             {
                 Snake[i].x = x - 64 * i;
