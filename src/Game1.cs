@@ -79,7 +79,7 @@ namespace WindowsGame1
         /// </summary>
         protected override void Initialize()
         {
-            for(int i=0;i<100;i++)
+            for(int i=0;i<_snake.Length;i++)
                 _snake[i] = new snake();
 
             // Keeps drawing until both coordinates are multiples of 64, so the apple lies on the
