@@ -204,8 +204,6 @@ namespace WindowsGame1
                 // every step until the direction changes.
                 if (fail > 0)
                 {
-                    _snake[0].x = _snake[0].x;
-                    _snake[0].y = _snake[0].y;
                     audio.PlaySound("soap60");
                 }
                 else
