@@ -155,19 +155,19 @@ namespace WindowsGame1
                 // step.
                 _snake[countsnake-1].x = _snake[countsnake-2].x;
                 _snake[countsnake-1].y = _snake[countsnake-2].y; 
-                bool test;
+                bool onSnake;
                 // Redraws until the apple sits on the 64-pixel grid and on no segment.
                 do
                 {
-                    test = false;
+                    onSnake = false;
                     _fruit.x = rnd.Next(0, graphics.GraphicsDevice.Viewport.Width);
                     _fruit.y = rnd.Next(0, graphics.GraphicsDevice.Viewport.Height);
                     for (int i = 0; i < countsnake; i++)
                     {
                         if (_fruit.x == _snake[i].x && _fruit.y == _snake[i].y)
-                            test = true;
+                            onSnake = true;
                     }
-                } while ((_fruit.x % 64 != 0 || _fruit.y % 64 != 0) || test);
+                } while ((_fruit.x % 64 != 0 || _fruit.y % 64 != 0) || onSnake);
                 audio.PlaySound("haha");
             }
 
