@@ -21,7 +21,7 @@ namespace WindowsGame1.Tests
     }
 
     /// <summary>
-    /// One test a job. Each test starts a new game and runs its first frame, as Program.Main does.
+    /// One test for each part of play. Each test starts a new game and runs its first frame, as Program.Main does.
     /// The games are not disposed: disposing one shuts MonoGame's audio down for the whole process.
     /// </summary>
     public class GameTests
